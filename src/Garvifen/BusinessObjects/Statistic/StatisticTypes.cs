@@ -1,0 +1,7 @@
+namespace Garvifen.BusinessObjects.Statistic
+{
+    public enum StatisticTypes
+    {
+        NewService
+    }
+}

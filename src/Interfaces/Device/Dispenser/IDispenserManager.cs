@@ -1,0 +1,8 @@
+namespace Interfaces.Device.Dispenser
+{
+    public interface IDispenserManager
+    {
+        bool ReleaseRequired { get; }
+        void Retain();
+    }
+}

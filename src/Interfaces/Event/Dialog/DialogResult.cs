@@ -1,0 +1,9 @@
+namespace Interfaces.Event.Dialog
+{
+    public enum DialogResult
+    {
+        None,
+        Ok,
+        Cancel
+    }
+}

@@ -1,0 +1,9 @@
+namespace Interfaces.Language
+{
+    public interface ILanguageContext
+    {
+        string Translate(int uid);
+        string Translate(string uid);
+        bool HasUid(int uid);
+    }
+}

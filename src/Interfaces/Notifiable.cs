@@ -1,0 +1,12 @@
+namespace Interfaces
+{
+    public interface ITimeoutNotifiable
+    {
+        void TimerTimeout();
+    }
+
+    public interface ICloseNotifiable
+    {
+        void WindowClosing();
+    }
+}

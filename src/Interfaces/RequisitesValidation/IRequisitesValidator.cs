@@ -1,0 +1,8 @@
+namespace Interfaces.RequisitesValidation
+{
+    public interface IRequisitesValidator
+    {
+        bool ValidationInProgress { get; }
+        void Abort();
+    }
+}

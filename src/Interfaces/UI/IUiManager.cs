@@ -1,0 +1,7 @@
+namespace Interfaces.UI
+{
+    public interface IUiManager
+    {
+        void NotifyScreenContentChanged();
+    }
+}
