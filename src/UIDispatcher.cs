@@ -1645,15 +1645,15 @@ namespace Dispatcher.Helpers
         }
 
         /// <summary>
-        /// Only a ServiceInfo with a service loads anything; the service page is loaded through
-        /// LoadServicePage's default, non-multi context.
+        /// Only a ServiceInfo with a service loads anything; the service page is loaded in the
+        /// context that multiContext names.
         /// </summary>
         public static void ShowService(ServiceInfo svcInfo, bool multiContext = false)
         {
             if (svcInfo.Service != null)
             {
                 Logger.DebugFormat("Обработка нажатия на кнопку сервиса #{0}", svcInfo.Service.ServiceID);
-                LoadServicePage(svcInfo.Service.ServiceID);
+                LoadServicePage(svcInfo.Service.ServiceID, multiContext);
             }
             else
             {
