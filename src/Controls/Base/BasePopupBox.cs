@@ -22,6 +22,7 @@ namespace Dispatcher.Controls.Base
     /// </summary>
     public class PopupBox : BasePopupBox
     {
+        protected readonly StackPanel Body = new StackPanel();
         protected readonly StackPanel Buttons = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Center };
 
         public PopupBox()
@@ -29,7 +30,9 @@ namespace Dispatcher.Controls.Base
             Background = System.Windows.Media.Brushes.White;
             Padding = new Thickness(40);
             MaxWidth = 800;
-            Content = new StackPanel { Children = { Message, Buttons } };
+            Body.Children.Add(Message);
+            Body.Children.Add(Buttons);
+            Content = Body;
         }
 
         public FormattedTextBlock Message { get; } = new FormattedTextBlock { Margin = new Thickness(0, 0, 0, 30) };
