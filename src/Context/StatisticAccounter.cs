@@ -5,7 +5,7 @@ namespace Dispatcher.Context
 {
     public class StatisticAccounter
     {
-        private static readonly ILog Logger = LogManager.GetLogger("Statistic");
+        private static readonly ILog Logger = LogManager.GetLogger(typeof(StatisticAccounter));
 
         public void Add(StatisticTypes type, int id, decimal amount)
         {

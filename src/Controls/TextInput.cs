@@ -16,6 +16,11 @@ namespace Dispatcher.Controls
             IsReadOnly = true;
         }
 
+        /// <summary>
+        /// A password is typed on the text keyboard, which does not echo it.
+        /// </summary>
+        public bool IsPassword { get; set; }
+
         protected override void OnPreviewMouseDown(MouseButtonEventArgs e)
         {
             base.OnPreviewMouseDown(e);
@@ -24,7 +29,10 @@ namespace Dispatcher.Controls
 
         protected virtual void ShowKeyboard()
         {
-            UIDispatcher.ShowKeyboard(this);
+            if (IsPassword)
+                UIDispatcher.ShowTextKeyboard(this, true);
+            else
+                UIDispatcher.ShowKeyboard(this);
         }
     }
 

@@ -15,7 +15,7 @@ namespace Dispatcher.Handlers
     /// </summary>
     public class PaymentsReceiver : IPaymentsReceiver
     {
-        private static readonly ILog Logger = LogManager.GetLogger("PaymentsReceiver");
+        private static readonly ILog Logger = LogManager.GetLogger(typeof(PaymentsReceiver));
         private readonly IClientServiceManager manager;
         private readonly Dictionary<long, PaymentReceipt> receipts = new Dictionary<long, PaymentReceipt>();
         private long lastPayId;
