@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Dispatcher.Context;
+using Dispatcher.PageContext;
+using Dispatcher.Validation;
 using Garvifen.BusinessObjects.Service;
 using Xunit;
 
@@ -58,6 +61,33 @@ namespace Dispatcher.Tests
             manager.AddService(catalogue.GetServiceInfo(102));
             Assert.Equal(string.Empty, context.GetValidationPage(manager.ClientServices.First()));
             Assert.Equal("Generic/Check", context.GetValidationPage());
+        }
+
+        [Fact]
+        public async Task RequisiteIsCheckedAgainstTheServiceMask()
+        {
+            ModuleContext.ServiceDictionary = new ServiceDictionary(DataPath);
+            var item = new ClientService(new ServiceManager(DataPath).GetServiceInfo(101));
+            var validator = new RequisitesValidator();
+            Assert.True(await validator.Validate(item, "+380501234567"));
+            Assert.False(await validator.Validate(item, "12345"));
+            Assert.False(validator.ValidationInProgress);
+        }
+
+        [Fact]
+        public void PageContextReportsEachChangeAndResets()
+        {
+            var context = new ServicesPageContext();
+            var changes = 0;
+            context.Changed += (sender, args) => changes++;
+            context.GroupId = 2;
+            context.ButtonId = 21;
+            context.IsButtonView = true;
+            context.ResetGroup();
+            Assert.Equal(4, changes);
+            Assert.Equal(-1, context.GroupId);
+            Assert.Equal(0, context.ButtonId);
+            Assert.False(context.IsButtonView);
         }
 
         [Fact]
