@@ -26,7 +26,8 @@ namespace Dispatcher.Validation
             var valid = await Task.Run(() => Regex.IsMatch(requisite ?? string.Empty, "^(" + mask + ")$"));
             if (current.IsCancellationRequested)
                 return null;
-            cancellation = null;
+            if (cancellation == current)
+                cancellation = null;
             return valid;
         }
 
