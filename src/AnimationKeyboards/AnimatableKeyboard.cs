@@ -32,9 +32,7 @@ namespace Dispatcher.AnimationKeyboards
                 var line = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Center };
                 foreach (var key in row.Split(' '))
                 {
-                    var button = new Button { Content = key, MinWidth = key == "␣" ? 480 : 80 };
-                    button.Click += (sender, args) => Press(key);
-                    line.Children.Add(button);
+                    line.Children.Add(new Button(key, () => Press(key)) { MinWidth = key == "␣" ? 480 : 80 });
                 }
                 Keys.Children.Add(line);
             }

@@ -12,5 +12,11 @@ namespace Dispatcher.Controls
             Margin = new System.Windows.Thickness(8);
             FontSize = 24;
         }
+
+        public Button(object content, System.Action click) : this()
+        {
+            Content = content;
+            Click += (sender, args) => click();
+        }
     }
 }

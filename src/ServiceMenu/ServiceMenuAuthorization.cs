@@ -19,15 +19,11 @@ namespace Dispatcher.ServiceMenu
 
         public ServiceMenuAuthorization()
         {
-            var ok = new Button { Content = "OK" };
-            ok.Click += (sender, args) => Login();
-            var back = new Button { Content = "Back" };
-            back.Click += (sender, args) => UIDispatcher.LoadStartPage();
             Content = new StackPanel
             {
                 HorizontalAlignment = HorizontalAlignment.Center,
                 VerticalAlignment = VerticalAlignment.Center,
-                Children = { new TextBlock { Text = "Service menu PIN", FontSize = 32 }, pin, status, ok, back }
+                Children = { new TextBlock { Text = "Service menu PIN", FontSize = 32 }, pin, status, new Button("OK", Login), new Button("Back", UIDispatcher.LoadStartPage) }
             };
         }
 

@@ -21,13 +21,6 @@ namespace Dispatcher.Xaml
         // The cash inserted stays in the acceptor until a payment takes it.
         private static readonly BillAcceptor Acceptor = new BillAcceptor();
 
-        public static Button NewButton(object text, Action click)
-        {
-            var button = new Button { Content = text };
-            button.Click += (sender, args) => click();
-            return button;
-        }
-
         /// <summary>
         /// Runs refresh on show and twice a second while shown: the money keyboard tells nobody.
         /// </summary>
@@ -52,10 +45,10 @@ namespace Dispatcher.Xaml
             if (context.GroupId == -1 && !context.IsButtonView)
             {
                 foreach (var group in manager.GetGroups())
-                    panel.Children.Add(NewButton(group.Name, () => openGroup(group.GroupID)));
+                    panel.Children.Add(new Button(group.Name, () => openGroup(group.GroupID)));
                 return;
             }
-            panel.Children.Add(NewButton("All services", context.ResetGroup));
+            panel.Children.Add(new Button("All services", context.ResetGroup));
             var entries = context.IsButtonView ? manager.GetServicesForButton(context.ButtonId) : manager.GetGroupEntries(context.GroupId);
             foreach (var entry in entries)
                 panel.Children.Add(new ServiceButton { ServiceInfo = entry, MultiContext = multi });
@@ -69,18 +62,18 @@ namespace Dispatcher.Xaml
         {
             var item = ModuleContext.ClientServiceManager.CurrentItem;
             Action edit = () => { if (editAmount) UIDispatcher.ShowMoneyInputKeyboard(false, item); };
-            var info = NewButton(null, edit);
+            var info = new Button(null, edit);
             var bills = new WrapPanel();
             foreach (var note in new[] { 10m, 20m, 50m, 100m, 200m })
-                bills.Children.Add(NewButton(note, () => Acceptor.BillInserted(note)));
+                bills.Children.Add(new Button(note, () => Acceptor.BillInserted(note)));
             var change = new Button { Content = "Add a payment for the change" };
             change.Click += UIDispatcher.ShowAdditionalService;
-            var pay = NewButton("Pay", () =>
+            var pay = new Button("Pay", () =>
             {
                 Acceptor.Collect();
                 UIDispatcher.LoadFinalPage(ModuleContext.ClientServiceManager.ClientServices);
             });
-            foreach (var child in new UIElement[] { info, bills, NewButton("Back", UIDispatcher.ReturnFromPaymentPage), change, pay })
+            foreach (var child in new UIElement[] { info, bills, new Button("Back", UIDispatcher.ReturnFromPaymentPage), change, pay })
                 body.Children.Add(child);
             page.Loaded += (sender, args) => edit();
             Refresh(page, () =>

@@ -1,6 +1,7 @@
 using System.Windows;
 using Dispatcher.Context;
 using Dispatcher.Helpers;
+using Button = Dispatcher.Controls.Button;
 
 namespace Dispatcher.Xaml
 {
@@ -10,7 +11,7 @@ namespace Dispatcher.Xaml
         {
             InitializeComponent();
             foreach (var method in ModuleContext.ClientServiceManager.CurrentItem.AvailablePaymentMethods)
-                Methods.Children.Add(PageTools.NewButton(method, () =>
+                Methods.Children.Add(new Button(method, () =>
                 {
                     ModuleContext.ClientServiceContext.PayMethod = method;
                     UIDispatcher.LoadPaymentReceivePage();

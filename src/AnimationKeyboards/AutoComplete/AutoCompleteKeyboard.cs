@@ -36,15 +36,11 @@ namespace Dispatcher.AnimationKeyboards.AutoComplete
             suggestions.Children.Clear();
             var typed = Text;
             foreach (var entry in entries.Where(e => e.Text != null && e.Text.StartsWith(typed, StringComparison.OrdinalIgnoreCase)).Take(6))
-            {
-                var button = new Button { Content = entry.Text };
-                button.Click += (sender, args) =>
+                suggestions.Children.Add(new Button(entry.Text, () =>
                 {
                     Text = entry.Value;
                     HideControl();
-                };
-                suggestions.Children.Add(button);
-            }
+                }));
         }
     }
 }

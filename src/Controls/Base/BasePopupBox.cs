@@ -45,9 +45,7 @@ namespace Dispatcher.Controls.Base
 
         protected void AddButton(string text, Action click)
         {
-            var button = new Button { Content = text };
-            button.Click += (sender, args) => click();
-            Buttons.Children.Add(button);
+            Buttons.Children.Add(new Button(text, click));
         }
 
         protected void AddCloseButton()

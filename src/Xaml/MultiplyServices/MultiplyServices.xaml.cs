@@ -5,6 +5,7 @@ using System.Windows;
 using Dispatcher.Context;
 using Dispatcher.Helpers;
 using Dispatcher.PageContext;
+using Button = Dispatcher.Controls.Button;
 
 namespace Dispatcher.Xaml.MultiplyServices
 {
@@ -15,7 +16,7 @@ namespace Dispatcher.Xaml.MultiplyServices
             InitializeComponent();
             var items = ModuleContext.ClientServiceManager.ClientServices.ToList();
             foreach (var item in items)
-                Items.Children.Add(PageTools.NewButton(null, () =>
+                Items.Children.Add(new Button(null, () =>
                 {
                     if (!item.IsFixedPrice)
                         UIDispatcher.ShowMoneyInputKeyboard(false, item);
