@@ -554,11 +554,11 @@ namespace Dispatcher.Helpers
             catch (IOException ex)
             {
                 // A missing XAML resource surfaces as an IOException. The history entry pushed by
-                // this call is removed again (back navigation pushed none) and CurrentPage
-                // reverts, so the old screen stays with consistent state; the session cleanup
-                // above is not undone.
+                // this call is removed again (back navigation, a first page and a clear page leave
+                // none) and CurrentPage reverts, so the old screen stays with consistent state;
+                // the session cleanup above is not undone.
                 Logger.Fatal("Страница не найдена", ex);
-                if (!isBackProcess)
+                if (!isBackProcess && PageLoadingHistory.Any())
                 {
                     PageLoadingHistory.Pop();
                 }
