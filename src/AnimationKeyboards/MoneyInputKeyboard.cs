@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Dispatcher.Context;
+using Dispatcher.Xaml;
 using Interfaces.ClientService;
 using Interfaces.UI.Interfaces;
 
@@ -52,8 +52,7 @@ namespace Dispatcher.AnimationKeyboards
 
         protected override void ShowText()
         {
-            var sum = ModuleContext.ClientServiceManager?.ClientServices.Sum(s => s.Amount) ?? 0;
-            total.Text = "Σ " + sum.ToString("0.00", CultureInfo.InvariantCulture);
+            total.Text = "Σ " + PageTools.Due.ToString("0.00", CultureInfo.InvariantCulture);
         }
     }
 }
