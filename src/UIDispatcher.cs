@@ -269,9 +269,9 @@ namespace Dispatcher.Helpers
             {
                 screenContent = value;
                 MainWindow.ScreenContent.Content = value;
-                var buttonTimer = ModuleContext.UiManager;
-                if (buttonTimer != null)
-                    buttonTimer.NotifyScreenContentChanged();
+                var uiManager = ModuleContext.UiManager;
+                if (uiManager != null)
+                    uiManager.NotifyScreenContentChanged();
             }
         }
 
@@ -706,9 +706,9 @@ namespace Dispatcher.Helpers
         /// The EntryPage comes from the client service itself; a null or empty value is ignored by
         /// LoadPageInner and nothing changes.
         /// </summary>
-        public static void LoadEntryPage(IClientService variable)
+        public static void LoadEntryPage(IClientService clientService)
         {
-            LoadPage(variable.EntryPage, false, false, true);
+            LoadPage(clientService.EntryPage, false, false, true);
         }
 
         public static void ReturnFromPaymentPage()
@@ -790,9 +790,9 @@ namespace Dispatcher.Helpers
         /// Loads the given page as a forward navigation; with FinalPaymentPage, a clear page, this
         /// also resets the client context.
         /// </summary>
-        public static void LoadFinalPage(string defaultPage)
+        public static void LoadFinalPage(string pageName)
         {
-            LoadPage(defaultPage, false, false, true);
+            LoadPage(pageName, false, false, true);
         }
 
         public static void LoadMultipleServicesValidationPage()
@@ -860,14 +860,14 @@ namespace Dispatcher.Helpers
         /// validation page means the service needs no validation screen, and routing moves straight
         /// on to the summary or payment choice.
         /// </summary>
-        public static void LoadValidationPage(IClientService variable)
+        public static void LoadValidationPage(IClientService clientService)
         {
             Logger.Info("#DEBUG# var context = ModuleContext.ClientServiceContext;;");
             var context = ModuleContext.ClientServiceContext;
             Logger.Info("#DEBUG# context.RemoveInvalidServices();");
             context.RemoveInvalidServices();
-            Logger.Info("#DEBUG# var pageToLoad = context.GetValidationPage(variable);");
-            var pageToLoad = context.GetValidationPage(variable);
+            Logger.Info("#DEBUG# var pageToLoad = context.GetValidationPage(clientService);");
+            var pageToLoad = context.GetValidationPage(clientService);
             if (string.IsNullOrEmpty(pageToLoad))
             {
                 Logger.Info("#DEBUG# LoadSummaryOrReceivePaymentPage();");
@@ -898,9 +898,9 @@ namespace Dispatcher.Helpers
         {
             if (PageLoadingHistory.Any())
             {
-                var skinName = PageLoadingHistory.Pop();
-                if (skinName != null)
-                    LoadPage(skinName, true, false, true);
+                var pageName = PageLoadingHistory.Pop();
+                if (pageName != null)
+                    LoadPage(pageName, true, false, true);
             }
         }
 
