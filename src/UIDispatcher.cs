@@ -803,7 +803,6 @@ namespace Dispatcher.Helpers
             // is multi-service, then template creation, then single-service validation.
             var multiService = ModuleContext.ClientServiceContext.IsMultiService ||
                 ModuleContext.ServiceDictionary.GetValue<Boolean>("MultiServiceValidationPage");
-            Boolean isAddTemplate = ModuleContext.ClientServiceContext.IsAddTemplate;
             Logger.Info($"#DEBUG# multiService = {multiService};");
             if (multiService)
             {
@@ -822,7 +821,7 @@ namespace Dispatcher.Helpers
                     LoadMultipleServicesPage();
                 }
             }
-            else if (isAddTemplate)
+            else if (ModuleContext.ClientServiceContext.IsAddTemplate)
             {
                 Logger.Info("#DEBUG# LoadAddTemplatePage();");
                 LoadAddTemplatePage();
